@@ -83,13 +83,15 @@ namespace SetupLibrary
             {
                 if (File.Exists(path))
                 {
-                    Process process = new Process();
-                    process.StartInfo.FileName = "Regsvr32.exe";
-                    // /s keeps regsvr32 from showing its own dialogs.
-                    process.StartInfo.Arguments = string.Format("/s \"{0}\"", path);
-                    process.Start();
-                    // The process is not waited on, so true means only that it started.
-                    return true;
+                    using (Process process = new Process())
+                    {
+                        process.StartInfo.FileName = "Regsvr32.exe";
+                        // /s keeps regsvr32 from showing its own dialogs.
+                        process.StartInfo.Arguments = string.Format("/s \"{0}\"", path);
+                        process.Start();
+                        // The process is not waited on, so true means only that it started.
+                        return true;
+                    }
                 }
 
                 return false;
