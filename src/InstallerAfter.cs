@@ -55,14 +55,14 @@ namespace SetupLibrary
                     m_localPath += "\\";
                 }
                 string ocxFile = "";
-                string liscenceFile = "";
+                string licenseFile = "";
                 foreach (var ocxName in ocxNames)
                 {
                     ocxFile = m_localPath + ocxName + ".Unicode.v13.2.1.ocx";
-                    liscenceFile = m_localPath + ocxName + ".v13.2.1.lic";
+                    licenseFile = m_localPath + ocxName + ".v13.2.1.lic";
                     // A control is registered only when both its .ocx and its .lic are present;
                     // otherwise it is skipped silently.
-                    if (File.Exists(ocxFile) && File.Exists(liscenceFile))
+                    if (File.Exists(ocxFile) && File.Exists(licenseFile))
                     {
                         RegisterServer(ocxFile);
                     }
